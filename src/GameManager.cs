@@ -194,13 +194,13 @@ public class GameManager : MonoBehaviour, videoAdResponse
 
                     Levels[random].SetActive(true);
                
-                    // Levels above 20 get a random layout, but the bus always spawns at the slot 5
+                    // Levels above 20 get a random layout, and the bus spawns at that layout's
                     // point and rotation.
-                    rcc.position = points[5].transform.position;
+                    rcc.position = points[random].transform.position;
               
              
                
-                    rcc.rotation = Quaternion.Euler(rotation[5]);
+                    rcc.rotation = Quaternion.Euler(rotation[random]);
                 
             }
         }
@@ -271,9 +271,9 @@ public class GameManager : MonoBehaviour, videoAdResponse
             {
                 Levels[random].SetActive(true);
               
-                 rcc1.position = points[5].transform.position;
+                 rcc1.position = points[random].transform.position;
              
-                 rcc1.rotation = Quaternion.Euler(rotation[5]);
+                 rcc1.rotation = Quaternion.Euler(rotation[random]);
              
             }
         }
@@ -338,8 +338,8 @@ public class GameManager : MonoBehaviour, videoAdResponse
             else if (MainMenuManager.LevelSelected > 20)
             {
                 Levels[random].SetActive(true);
-                  rcc2.position = points[5].transform.position;
-                  rcc2.rotation = Quaternion.Euler(rotation[5]);
+                  rcc2.position = points[random].transform.position;
+                  rcc2.rotation = Quaternion.Euler(rotation[random]);
             }
         }
 
@@ -425,9 +425,8 @@ public class GameManager : MonoBehaviour, videoAdResponse
         }
 
 
-        // This condition is true unless the player has both won and lost, so Escape works on the
-        // win and lose screens too.
-        if (!gameover || !gamewin)
+        // Escape pauses and resumes only while the player has neither won nor lost.
+        if (!gameover && !gamewin)
         {
 
             if (Input.GetKeyDown(KeyCode.Escape) && ispasue == false)
@@ -614,7 +613,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
         // onVideoComplete.
         StopCoroutine(lastRoutine);
         panels[4].SetActive(false);
-
+        RewardedVideo.Show(this);
     }
     public void onVideoComplete()
     {
@@ -632,7 +631,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
     public void onVideoNotReady()
     {
         gameover = true;
-       
+        Gameover();
     }
     public void quitwatch()
     {
@@ -640,5 +639,9 @@ public class GameManager : MonoBehaviour, videoAdResponse
         // If this runs before the timeout ever started, lastRoutine is unset.
         StopCoroutine(lastRoutine);
         gameover = true;
+        // As after the timeout: the offer stays closed and the lose panel shows now, while the game
+        // is nearly frozen.
+        watchvideo = true;
+        Gameover();
     }
 }
