@@ -28,6 +28,7 @@ public static class Program
     public static bool Command(string line)
     {
         string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        bool playing = SceneManager.GetActiveScene().buildIndex == 2;
         try
         {
             switch (words[0])
@@ -58,15 +59,15 @@ public static class Program
                     Engine.Press(KeyCode.Escape);
                     Engine.Frame();
                     break;
-                case "click":
+                case "click" when playing:
                     // Two frames, so that a scene the button loads has started.
                     Scenes.manager.gameObject.SendMessage(words[1]);
                     Engine.Run(2 * Engine.FrameTime);
                     break;
-                case "hit":
+                case "hit" when playing:
                     ActiveBus().SendMessage("OnDemageReceiver", float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
-                case "park":
+                case "park" when playing:
                     Scenes.parking.SendMessage("OnTriggerEnter", ActiveBus().GetComponent<Collider>());
                     break;
                 default:
@@ -74,7 +75,7 @@ public static class Program
             }
             return true;
         }
-        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is NullReferenceException)
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException)
         {
             return false;
         }

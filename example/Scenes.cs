@@ -74,7 +74,6 @@ public static class Scenes
         Make("Horn", sounds).AddComponent<AudioSource>();
         parking = Make("Parking Zone", root);
         fade = Make("Fade Image", root, false);
-        parking.AddComponent<BoxCollider>();
         parking.AddComponent<ParkingManager>().fadeimage = fade;
         buses = new GameObject[3];
         doors = new GameObject[3];
