@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using UnityEngine;
@@ -83,13 +84,16 @@ public static class Program
 
     public static GameObject ActiveBus() => Scenes.buses.FirstOrDefault(bus => bus.activeSelf);
 
+    public static IEnumerable<int> LockedLevels() =>
+        Scenes.buttons.Where(button => button.GetComponent<Image>().sprite == Scenes.locked).Select(button => button.LevelNumber);
+
     public static string Screen()
     {
         string prefs = $"LevelsUnlocked {PlayerPrefs.GetInt("LevelsUnlocked")}, Score {PlayerPrefs.GetInt("Score")}";
         switch (SceneManager.GetActiveScene().buildIndex)
         {
             case 1:
-                return $"menu: locked levels {string.Join(" ", Scenes.buttons.Where(b => b.GetComponent<Image>().sprite == Scenes.locked).Select(b => b.LevelNumber))} | {prefs}";
+                return $"menu: locked levels {string.Join(" ", LockedLevels())} | {prefs}";
             case 2:
                 GameObject bus = ActiveBus();
                 string busText = bus == null ? "no bus" : $"bus {Array.IndexOf(Scenes.buses, bus) + 1} at {bus.transform.position}";

@@ -230,10 +230,10 @@ public class GameTests
     public void LevelButtonsAboveTheUnlockedCountShowTheLockedSprite()
     {
         Do("menu");
-        Assert.Equal(Enumerable.Range(2, 20), Scenes.buttons.Where(b => b.GetComponent<UnityEngine.UI.Image>().sprite == Scenes.locked).Select(b => b.LevelNumber));
+        Assert.Equal(Enumerable.Range(2, 20), Program.LockedLevels());
         PlayerPrefs.SetInt("LevelsUnlocked", 5);
         Do("menu");
-        Assert.Equal(Enumerable.Range(6, 16), Scenes.buttons.Where(b => b.GetComponent<UnityEngine.UI.Image>().sprite == Scenes.locked).Select(b => b.LevelNumber));
+        Assert.Equal(Enumerable.Range(6, 16), Program.LockedLevels());
     }
 
     [Fact]
