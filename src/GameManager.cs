@@ -27,7 +27,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
    
     private GameObject[] panels;
     public static bool gameover;
-    private bool ispasue;
+    private bool ispause;
     public static bool isnext;
     [SerializeField]
     private Text _timer;
@@ -38,7 +38,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
     private Material[] mat;
     [SerializeField]
     AudioClip click;
-    AudioSource ads;
+    AudioSource audioSource;
     [SerializeField]
     GameObject[] Levels;
     [SerializeField]
@@ -97,7 +97,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
         // The level is rolled up front, but it is only used for levels above 20.
         random = UnityEngine.Random.Range(0, Levels.Length);
         carrender.material = mat[MainMenuManager.BusIndex];
-        ads = GetComponent<AudioSource>();
+        audioSource = GetComponent<AudioSource>();
         if (PlayerPrefs.GetInt("Mode")==3)
         {
 
@@ -373,7 +373,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
 
     void timeManager()
     {
-        if (ispasue == true)
+        if (ispause == true)
             return;
 
         // Time left counts from level load. For example, a 50-second target with 12.7 s elapsed
@@ -429,11 +429,11 @@ public class GameManager : MonoBehaviour, videoAdResponse
         if (!gameover && !gamewin)
         {
 
-            if (Input.GetKeyDown(KeyCode.Escape) && ispasue == false)
+            if (Input.GetKeyDown(KeyCode.Escape) && ispause == false)
             {
                 Pause();
             }
-            else if (Input.GetKeyDown(KeyCode.Escape) && ispasue == true)
+            else if (Input.GetKeyDown(KeyCode.Escape) && ispause == true)
             {
                 Resume();
             }
@@ -524,7 +524,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
 
     public void Pause()
     {
-        ispasue = true;
+        ispause = true;
         panels[3].SetActive(false);
         panels[0].SetActive(true);
         if (PlayerPrefs.GetInt("Removeads") == 0)
@@ -550,7 +550,7 @@ public class GameManager : MonoBehaviour, videoAdResponse
 
     public void Resume()
     {
-        ispasue = false;
+        ispause = false;
         panels[3].SetActive(true);
         panels[0].SetActive(false);
         Time.timeScale = 1;
