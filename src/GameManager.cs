@@ -402,8 +402,8 @@ public class GameManager : MonoBehaviour, videoAdResponse
     string getTimePresentation(int _currentTime)
     {
         // For example, 75 seconds gives "1:15"; the seconds are padded, so 65 gives "1:05".
-        int minute = (int)_currentTime / 60;
-        int second = (int)_currentTime % 60;
+        int minute = _currentTime / 60;
+        int second = _currentTime % 60;
 
         return minute + ":" + second.ToString("00");
     }
