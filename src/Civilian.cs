@@ -43,16 +43,15 @@ public class Civilian : MonoBehaviour
 
                 if (Vector3.Distance(transform.position, ToVehicle1.transform.position) >= minimumdistance)
                 {
-                    Vector3 dir = ToVehicle1.transform.position - transform.position;
                     // The walk is 1.5 units per second toward the target, stopping once within
                     // minimumdistance (0.5).
                     transform.position = Vector3.MoveTowards(gameObject.transform.position, ToVehicle1.gameObject.transform.position, (Time.deltaTime) * 1.5f);
                     anim.Play("maleWalk");
 
-                    var lookDirc = Quaternion.LookRotation(ToVehicle1.transform.position - this.gameObject.transform.position);
+                    var lookRotation = Quaternion.LookRotation(ToVehicle1.transform.position - this.gameObject.transform.position);
                     // After turning toward the target, pitch and roll are zeroed so the walker
                     // stays upright when the target is higher or lower.
-                    transform.rotation = Quaternion.Slerp(transform.rotation, lookDirc, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
                 }
                 else if (Vector3.Distance(transform.position, ToVehicle1.transform.position) < minimumdistance)
                 {
@@ -74,11 +73,10 @@ public class Civilian : MonoBehaviour
             {
                 if (Vector3.Distance(transform.position, ToVehicle.transform.position) >= minimumdistance)
                 {
-                    Vector3 dir = ToVehicle.transform.position - transform.position;
                     transform.position = Vector3.MoveTowards(gameObject.transform.position, ToVehicle.gameObject.transform.position, (Time.deltaTime) * 1.5f);
                     anim.Play("maleWalk");
-                    var lookDirc = Quaternion.LookRotation(ToVehicle.transform.position - this.gameObject.transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, lookDirc, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
+                    var lookRotation = Quaternion.LookRotation(ToVehicle.transform.position - this.gameObject.transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
                 }
                 else if (Vector3.Distance(transform.position, ToVehicle.transform.position) < minimumdistance)
                 {
@@ -96,11 +94,10 @@ public class Civilian : MonoBehaviour
             {
                 if (Vector3.Distance(transform.position, ToVehicle2.transform.position) >= minimumdistance)
                 {
-                    Vector3 dir = ToVehicle2.transform.position - transform.position;
                     transform.position = Vector3.MoveTowards(gameObject.transform.position, ToVehicle2.gameObject.transform.position, (Time.deltaTime) * 1.5f);
                     anim.Play("maleWalk");
-                    var lookDirc = Quaternion.LookRotation(ToVehicle2.transform.position - this.gameObject.transform.position);
-                    transform.rotation = Quaternion.Slerp(transform.rotation, lookDirc, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
+                    var lookRotation = Quaternion.LookRotation(ToVehicle2.transform.position - this.gameObject.transform.position);
+                    transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 5); transform.localEulerAngles = new Vector3(0, transform.localEulerAngles.y, 0);
                 }
                 else if (Vector3.Distance(transform.position, ToVehicle2.transform.position) < minimumdistance)
                 {
