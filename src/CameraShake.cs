@@ -8,8 +8,8 @@ public class CameraShake : MonoBehaviour
     [SerializeField]
     float _shakeDecay;
 
-    Vector3 _orignalPosition;
-    Quaternion _orignalRotation;
+    Vector3 _originalPosition;
+    Quaternion _originalRotation;
 
     float _initializeShake;
 
@@ -34,13 +34,13 @@ public class CameraShake : MonoBehaviour
 
     void shake()
     {
-        transform.position = _orignalPosition + Random.insideUnitSphere * _shakeIntensity;
+        transform.position = _originalPosition + Random.insideUnitSphere * _shakeIntensity;
         // The quaternion components are offset directly and never normalized, so the rotation is
         // only approximately the original tilted by a small amount.
-        transform.rotation = new Quaternion(_orignalRotation.x + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
-                                            _orignalRotation.y + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
-                                            _orignalRotation.z + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
-                                            _orignalRotation.w + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f);
+        transform.rotation = new Quaternion(_originalRotation.x + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
+                                            _originalRotation.y + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
+                                            _originalRotation.z + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f,
+                                            _originalRotation.w + Random.Range(-_shakeIntensity, _shakeIntensity) * 0.2f);
         // Decay is subtracted per frame, not scaled by deltaTime, so a shake of 1.0 with decay
         // 0.05 lasts 20 frames at any frame rate.
         _initializeShake -= _shakeDecay;
@@ -52,8 +52,8 @@ public class CameraShake : MonoBehaviour
     /// </summary>
     public void shakeCamera(float _shakeInitialization = 1.0f)
     {
-        _orignalPosition = transform.position;
-        _orignalRotation = transform.rotation;
+        _originalPosition = transform.position;
+        _originalRotation = transform.rotation;
         _initializeShake = _shakeInitialization;
     }
 }
